@@ -100,7 +100,7 @@ public class MainGame : MonoBehaviour
             music_pinao = music.getMusic();
         }
         //手势向右且箭头正好向左，纵向也相同
-        if (direction == FingerGestures.SwipeDirection.RIGHT)
+        if (direction == FingerGestures.SwipeDirection.Right)
         {
             if ((temp == 0 && material == 1) || (temp == 1 && material == 3))
             {
@@ -108,7 +108,7 @@ public class MainGame : MonoBehaviour
             }
         }
         //手势向左且箭头正好向右，纵向也相同
-        if (direction == FingerGestures.SwipeDirection.LEFT)
+        if (direction == FingerGestures.SwipeDirection.Left)
         {
             if ((temp == 0 && material == 3) || (temp == 1 && material == 1))
             {
@@ -116,7 +116,7 @@ public class MainGame : MonoBehaviour
             }
         }
         //手势向上且箭头正好向下，横向也相同
-        if (direction == FingerGestures.SwipeDirection.UP)
+        if (direction == FingerGestures.SwipeDirection.Up)
         {
             if ((temp == 0 && material == 2) || (temp == 1 && material == 0))
             {
@@ -124,7 +124,7 @@ public class MainGame : MonoBehaviour
             }
         }
         //手势向下且箭头正好向上，横向也相同
-        if (direction == FingerGestures.SwipeDirection.DOWN)
+        if (direction == FingerGestures.SwipeDirection.Down)
         {
             if ((temp == 0 && material == 0) || (temp == 1 && material == 2))
             {

@@ -1,0 +1,5 @@
+public enum ReviewState
+{
+	Off,
+	On
+}
