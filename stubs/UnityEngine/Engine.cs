@@ -26,7 +26,7 @@ namespace UnityEngine
 		{
 			frame++;
 			Time.time = frame / 60f;
-			MonoBehaviour[] live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.Live).ToArray();
+			MonoBehaviour[] live = objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.Live).ToArray();
 			foreach (MonoBehaviour b in live)
 				if (!b.started && b.Live)
 				{
