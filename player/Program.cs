@@ -1,6 +1,7 @@
 // The Unity player's part: loads the scene, passes typed touches and keys to the scripts one frame a command,
 // and prints what is on screen after each.
 using System;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -28,13 +29,13 @@ public static class Program
 		float seconds;
 		if (words[0] == "click")
 		{
-			GameObject button = Engine.objects.Find(g => g.name == arg && g.activeInHierarchy && g.GetComponent<tk2dUIItem>());
-			if (button == null)
+			tk2dUIItem button = Engine.objects.Where(g => g.name == arg && g.activeInHierarchy).Select(g => g.GetComponent<tk2dUIItem>()).FirstOrDefault(b => b);
+			if (!button)
 			{
 				Console.WriteLine("no button " + arg + " on screen");
 				return;
 			}
-			Engine.Guard(button.GetComponent<tk2dUIItem>().Click);
+			Engine.Guard(button.Click);
 		}
 		else if (words[0] == "swipe" && Enum.TryParse(arg, true, out direction) && direction.ToString().ToLower() == arg)
 			Engine.Guard(() => FingerGestures.Swipe(direction));
