@@ -73,7 +73,7 @@ public static class Scene
 		end.endgame.SetActive(false);
 
 		GameObject panel = Make("GamePanel", scene);
-		MainGame game = panel.AddComponent<MainGame>();
+		MainGame game = Make("MainGame", scene).AddComponent<MainGame>();
 		game.mainGame = panel;
 		game.title = title.title;
 		game.end = end;
@@ -83,6 +83,7 @@ public static class Scene
 		game.prefab = arrow.AddComponent<tk2dSprite>();
 		game.sound = Clips(Enumerable.Range(0, 24).Select(i => "piano" + i).ToArray());
 		game.error = new AudioClip { name = "error" };
+		panel.SetActive(false);
 
 		scene.SetActive(true);
 	}

@@ -140,8 +140,8 @@ public class JobTests
 	{
 		Game.New();
 		Assert.Matches("text Counter 29'9\\d''", Game.Play("LimitButton", 2));
-		Assert.DoesNotContain("text Score", Game.Do("wait 45"));
-		Assert.Contains("text Score 2", Game.Do("wait 5"));
+		Assert.Matches("text Counter 0'[0-4]\\d''", Game.Do("wait 29.5"));
+		Assert.Contains("text Score 2", Game.Do("wait 0.6"));
 	}
 
 	[Fact]
@@ -209,12 +209,16 @@ public class JobTests
 	public void J16_EscapeDuringPlayGoesBackToTheTitle()
 	{
 		Game.New();
-		Game.Play("StreetButton", 1);
-		string screen = Game.Do("key escape");
-		Assert.Contains("button ClassicButton", screen);
-		Assert.DoesNotContain("Arrow", screen);
-		Assert.False(Application.quitRequested);
-		Assert.DoesNotContain("text Score", Game.Do("wait 5"));
+		foreach (string mode in new[] { "StreetButton", "LimitButton" })
+		{
+			Game.Play(mode, 1);
+			string screen = Game.Do("key escape");
+			Assert.Contains("button ClassicButton", screen);
+			Assert.DoesNotContain("Arrow", screen);
+			Assert.False(Application.quitRequested);
+			Assert.DoesNotContain("text Score", Game.Do("wait 50"));
+			Assert.DoesNotContain("Exception", Game.Heard());
+		}
 	}
 
 	[Fact]
@@ -386,9 +390,9 @@ public class JobTests
 
 		Game.Do("click HomeButton");
 		Game.Play("LimitButton", 2);
-		End(Game.Do("wait 48"), "2", "2", true);
+		End(Game.Do("wait 31"), "2", "2", true);
 		Game.Do(Game.Swipe());
-		End(Game.Do("wait 48"), "1", "2", false);
+		End(Game.Do("wait 31"), "1", "2", false);
 		Game.Do(Game.Swipe(1));
 		lost = Game.Do("wait 2");
 		Assert.Contains("sprite Failed", lost);

@@ -221,6 +221,11 @@ namespace UnityEngine
 			Engine.Resume(r);
 		}
 
+		public void StopAllCoroutines()
+		{
+			Engine.routines.RemoveAll(r => r.owner == this && r.it != null);
+		}
+
 		public void Invoke(string methodName, float time)
 		{
 			Engine.routines.Add(new Engine.Routine { owner = this, method = methodName, wake = Time.time + time });

@@ -275,17 +275,14 @@ public class MainGame : MonoBehaviour
     {
         int s = 29;
         int ms = 99;
+        float stop = Time.time + all_time;
         while (limit_start && Utils.GAME_MODEL == 1)
         {
             text.text = s + "'" + ms+"''";
             text.Commit();
-            ms--;
-            if (ms <= 0)
-            {
-                ms = 99;
-                s--;
-            }
-            if (s <= 0)
+            ms = (int)((stop - Time.time) * 100) % 100;
+            s = (int)(stop - Time.time);
+            if (Time.time >= stop)
             {
                 limit_start = false;
                 Utils.IS_WIN = true;
@@ -434,6 +431,9 @@ public class MainGame : MonoBehaviour
     void GameRestart()
     {
         this.enabled = false;
+        StopAllCoroutines();
+        limit_start = false;
+        street = false;
         Utils.IS_GAMEOVER = true;
         mainGame.SetActive(false);
         //回收
