@@ -280,9 +280,10 @@ public class MainGame : MonoBehaviour
         {
             text.text = s + "'" + ms+"''";
             text.Commit();
-            ms = (int)((stop - Time.time) * 100) % 100;
-            s = (int)(stop - Time.time);
-            if (Time.time >= stop)
+            float left = stop - Time.time;
+            ms = (int)(left * 100) % 100;
+            s = (int)left;
+            if (left <= 0)
             {
                 limit_start = false;
                 Utils.IS_WIN = true;
