@@ -15,18 +15,18 @@ public class MainGame : MonoBehaviour
     //创建箭头队列，队列数量为5，队列元素为Sprite初始状态为不激活
     private Queue<tk2dSprite> queue_arrows;
     //存储每个唯一的箭头队列
-    private Queue<tk2dSprite> queue_arrows2;
+    private Queue<tk2dSprite> queue_on_screen;
 
     private Vector3[] positions;
     private Vector3[] scales;
     private int[] directions;
     private int number=30;
-    private tk2dSprite lastQueue;
+    private tk2dSprite last_recycled;
     private tk2dSprite present_item;
     private bool operation;
     private bool is_First;
     private bool limit_start;
-    private bool has_guestore;
+    private bool has_gesture;
     private bool street;
     private int limit_numbers;
     private int music_index;
@@ -35,7 +35,7 @@ public class MainGame : MonoBehaviour
     private float end_time;
     private Queue<Arrow> queue_judge; //判定箭头方向与当前手势方向
     private float all_time;
-    private int[] music_pinao;
+    private int[] music_piano;
 
 
 
@@ -69,14 +69,14 @@ public class MainGame : MonoBehaviour
     {
         FingerGestures.OnFingerSwipe -= OnFingerSwipe;
     }
-    void OnFingerSwipe(int figerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity)
+    void OnFingerSwipe(int fingerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity)
     {
-        has_guestore = true;
+        has_gesture = true;
         operation = false;
-        present_item = queue_arrows2.Dequeue();
+        present_item = queue_on_screen.Dequeue();
         Arrow a = queue_judge.Dequeue();
-        int material = a.GetDirection();
-        int temp = a.GetMaterial();
+        int arrow_direction = a.GetDirection();
+        int material = a.GetMaterial();
         if (is_First)
         {
             if (Utils.GAME_MODEL == 2)
@@ -97,12 +97,12 @@ public class MainGame : MonoBehaviour
             }
             is_First = false;
             //获取音乐
-            music_pinao = music.getMusic();
+            music_piano = music.getMusic();
         }
         //手势向右且箭头正好向左，纵向也相同
         if (direction == FingerGestures.SwipeDirection.Right)
         {
-            if ((temp == 0 && material == 1) || (temp == 1 && material == 3))
+            if ((material == 0 && arrow_direction == 1) || (material == 1 && arrow_direction == 3))
             {
                 operation = true;
             }
@@ -110,7 +110,7 @@ public class MainGame : MonoBehaviour
         //手势向左且箭头正好向右，纵向也相同
         if (direction == FingerGestures.SwipeDirection.Left)
         {
-            if ((temp == 0 && material == 3) || (temp == 1 && material == 1))
+            if ((material == 0 && arrow_direction == 3) || (material == 1 && arrow_direction == 1))
             {
                 operation = true;
             }
@@ -118,7 +118,7 @@ public class MainGame : MonoBehaviour
         //手势向上且箭头正好向下，横向也相同
         if (direction == FingerGestures.SwipeDirection.Up)
         {
-            if ((temp == 0 && material == 2) || (temp == 1 && material == 0))
+            if ((material == 0 && arrow_direction == 2) || (material == 1 && arrow_direction == 0))
             {
                 operation = true;
             }
@@ -126,7 +126,7 @@ public class MainGame : MonoBehaviour
         //手势向下且箭头正好向上，横向也相同
         if (direction == FingerGestures.SwipeDirection.Down)
         {
-            if ((temp == 0 && material == 0) || (temp == 1 && material == 2))
+            if ((material == 0 && arrow_direction == 0) || (material == 1 && arrow_direction == 2))
             {
                 operation = true;
             }
@@ -134,14 +134,14 @@ public class MainGame : MonoBehaviour
         //成功消灭箭头
         if (operation)
         {
-            if (music_index>music_pinao.Length-1)
+            if (music_index>music_piano.Length-1)
             {
                 music_index = 0;
                 //再获取到一组钢琴上
-                music_pinao = music.getMusic();
+                music_piano = music.getMusic();
             }
             //播放音效
-            Utils.PlayMusic(sound[music_pinao[music_index]]);
+            Utils.PlayMusic(sound[music_piano[music_index]]);
             music_index++;
             if (Utils.GAME_MODEL == 2)
             {
@@ -185,7 +185,7 @@ public class MainGame : MonoBehaviour
         {
             //未消灭，游戏结束
             Utils.PlayMusic(error);
-            if (temp == 0)
+            if (material == 0)
             {
                 present_item.SetSprite(2);
             }
@@ -217,56 +217,56 @@ public class MainGame : MonoBehaviour
     //回收最底部箭头
     public void recycle()
     {
-        if (lastQueue)
+        if (last_recycled)
         {
-            lastQueue.gameObject.SetActive(false);
+            last_recycled.gameObject.SetActive(false);
         }
         iTween.MoveTo(present_item.gameObject, positions[0], 0.15f);
         iTween.ScaleTo(present_item.gameObject, scales[0], 0.15f);
 
-        lastQueue = present_item;
+        last_recycled = present_item;
         present_item.SetSprite(3);
         queue_arrows.Enqueue(present_item);
-        for (int i = 0; i < queue_arrows2.Count; i++)
+        for (int i = 0; i < queue_on_screen.Count; i++)
         {
-            tk2dSprite temp = queue_arrows2.Dequeue();
+            tk2dSprite temp = queue_on_screen.Dequeue();
             iTween.MoveTo(temp.gameObject, positions[i + 1], 0.15f);
             iTween.ScaleTo(temp.gameObject, scales[i + 1], 0.15f);
 
-            queue_arrows2.Enqueue(temp);
+            queue_on_screen.Enqueue(temp);
         }
         tk2dSprite last = queue_arrows.Dequeue();
         last.gameObject.SetActive(true);
         last.transform.localScale = scales[3];
         last.transform.position = positions[3];
         LaunchArrow(last);
-        queue_arrows2.Enqueue(last);
+        queue_on_screen.Enqueue(last);
     }
     public IEnumerator StreetModel()
     {
         number = 0;
         while (street)
         {
-            if (has_guestore)
+            if (has_gesture)
             {
             }
             else
             {
-                present_item = queue_arrows2.Dequeue();
+                present_item = queue_on_screen.Dequeue();
                 street = false;
                 recycle();
                 this.enabled = false;
                 Utils.STREET_NUMBERS = number;
                 Utils.IS_WIN = true;
-                lastQueue.SetSprite(2);
+                last_recycled.SetSprite(2);
                 Hashtable args = new Hashtable();
                 args.Add("scale", new Vector3(0.55f, 0.55f, 1));
                 args.Add("looptype", iTween.LoopType.loop);
                 args.Add("time", 0.6f);
-                iTween.ScaleTo(lastQueue.gameObject, args);
+                iTween.ScaleTo(last_recycled.gameObject, args);
                 Invoke("DelayGameOver", 2f);
             }
-            has_guestore = false;
+            has_gesture = false;
             yield return new WaitForSeconds(1);
         }
 
@@ -306,8 +306,8 @@ public class MainGame : MonoBehaviour
     {
         //先调整角度
         temp.transform.rotation = Quaternion.Euler(0, 0, 0);
-        //初始化movebean，来描述箭头静态信息 方向，形态
-        Arrow movebean = new Arrow();
+        //初始化arrow，来描述箭头静态信息 方向，形态
+        Arrow arrow = new Arrow();
         //随机箭头风格
         int temp_material = Random.Range(0, 5);
         if (temp_material > 1)
@@ -322,9 +322,9 @@ public class MainGame : MonoBehaviour
         temp.SetSprite(temp_material);
         //箭头对应的移动方向
         temp.transform.Rotate(0f, 0f, directions[temp_direction]);
-        movebean.SetDirection(temp_direction);
-        movebean.SetMaterial(temp_material);
-        queue_judge.Enqueue(movebean);
+        arrow.SetDirection(temp_direction);
+        arrow.SetMaterial(temp_material);
+        queue_judge.Enqueue(arrow);
     }
     void GameStart()
     {
@@ -375,7 +375,7 @@ public class MainGame : MonoBehaviour
         
         //初始化队列
         queue_judge = new Queue<Arrow>();
-        queue_arrows2 = new Queue<tk2dSprite>();
+        queue_on_screen = new Queue<tk2dSprite>();
         queue_arrows = new Queue<tk2dSprite>();
         //实例化5个箭头
         int i = 0;
@@ -408,7 +408,7 @@ public class MainGame : MonoBehaviour
             temp.gameObject.SetActive(true);
             temp.transform.position = positions[i];
             temp.transform.localScale = scales[i];
-            queue_arrows2.Enqueue(temp);
+            queue_on_screen.Enqueue(temp);
             LaunchArrow(temp);
 
  
@@ -425,7 +425,7 @@ public class MainGame : MonoBehaviour
             sprites[i].gameObject.SetActive(false);
         }
         queue_arrows.Clear();
-        queue_arrows2.Clear();
+        queue_on_screen.Clear();
         queue_judge.Clear();
         end.refush(); 
     }
@@ -443,7 +443,7 @@ public class MainGame : MonoBehaviour
             sprites[i].gameObject.SetActive(false);
         }
         queue_arrows.Clear();
-        queue_arrows2.Clear();
+        queue_on_screen.Clear();
         queue_judge.Clear();
     }
 }

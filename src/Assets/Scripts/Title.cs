@@ -133,7 +133,7 @@ public class Title : MonoBehaviour {
 		
 	}
 	
-	private void OnFingerSwipe(int figerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity)
+	private void OnFingerSwipe(int fingerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity)
 	{
 		if (direction == FingerGestures.SwipeDirection.Down){
 			Utils.GAME_MODEL = 1;
