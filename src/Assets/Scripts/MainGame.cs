@@ -382,14 +382,14 @@ public class MainGame : MonoBehaviour
         if (sprites[0] != null)
         {
             Debug.Log("null");
-            for (i = 0;i<5;i++ )
+            for (i = 0;i<sprites.Length;i++ )
             {
                 queue_arrows.Enqueue(sprites[i]);
             }
         }
         else
         {
-            for (i = 0; i < 5; i++)
+            for (i = 0; i < sprites.Length; i++)
             {
                 tk2dSprite temp = (tk2dSprite)Instantiate(prefab);
                 temp.gameObject.SetActive(false);
@@ -420,7 +420,7 @@ public class MainGame : MonoBehaviour
         Utils.IS_GAMEOVER = true;
         mainGame.SetActive(false);
         //回收
-        for (int i = 0; i < 5;i++ )
+        for (int i = 0; i < sprites.Length;i++ )
         {
             sprites[i].gameObject.SetActive(false);
         }
@@ -438,7 +438,7 @@ public class MainGame : MonoBehaviour
         Utils.IS_GAMEOVER = true;
         mainGame.SetActive(false);
         //回收
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < sprites.Length; i++)
         {
             sprites[i].gameObject.SetActive(false);
         }
