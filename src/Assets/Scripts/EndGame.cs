@@ -16,7 +16,7 @@ public class EndGame : MonoBehaviour
     private Transform failed;
     private Transform new_record;
 
-    private int top_clsaaic;
+    private int top_classic;
     private int top_street;
     private int top_limit;
 
@@ -113,7 +113,7 @@ public class EndGame : MonoBehaviour
     {
         Utils.PlayMusic(chrees);
     }
-    public void refush()
+    public void refresh()
     {
         this.enabled =true;
         endgame.SetActive(true);
@@ -132,15 +132,15 @@ public class EndGame : MonoBehaviour
                 int temp = (int)(Utils.PLAYING_TIME*100);
                 score.text = (temp / 100)+"'"+(temp%100)+"''";
                 score.Commit();
-                top_clsaaic = PlayerPrefs.GetInt("classic");
-                if (temp<top_clsaaic||top_clsaaic==0)
+                top_classic = PlayerPrefs.GetInt("classic");
+                if (temp<top_classic||top_classic==0)
                 {
-                    top_clsaaic = temp;
-                    PlayerPrefs.SetInt("classic", top_clsaaic);
+                    top_classic = temp;
+                    PlayerPrefs.SetInt("classic", top_classic);
                     new_record.gameObject.SetActive(true);
                     Invoke("delayInvoke", 1f);
                 }
-                history.text = (top_clsaaic / 100) + "'" + (top_clsaaic % 100) + "''"; 
+                history.text = (top_classic / 100) + "'" + (top_classic % 100) + "''"; 
                 history.Commit();
             }
             if (Utils.GAME_MODEL == 1)
@@ -193,10 +193,10 @@ public class EndGame : MonoBehaviour
             }
            if (Utils.GAME_MODEL==2)
            {
-               top_clsaaic = PlayerPrefs.GetInt("classic");
-               if (top_clsaaic!=0)
+               top_classic = PlayerPrefs.GetInt("classic");
+               if (top_classic!=0)
                {
-                   history.text = (top_clsaaic/100)+"'"+(top_clsaaic%100)+"''";
+                   history.text = (top_classic/100)+"'"+(top_classic%100)+"''";
                    history.gameObject.SetActive(true);
                }
            }

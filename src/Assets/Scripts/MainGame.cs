@@ -427,7 +427,7 @@ public class MainGame : MonoBehaviour
         queue_arrows.Clear();
         queue_on_screen.Clear();
         queue_judge.Clear();
-        end.refush(); 
+        end.refresh(); 
     }
     void GameRestart()
     {
