@@ -97,14 +97,12 @@ public class EndGame : MonoBehaviour
     {
         this.enabled = false;
         score.gameObject.SetActive(false);
-        score.gameObject.SetActive(false);
         history.gameObject.SetActive(false);
         endgame.SetActive(false);
     }
     void GameRestart()
     {
         this.enabled = false;
-        score.gameObject.SetActive(false);
         score.gameObject.SetActive(false);
         history.gameObject.SetActive(false);
         endgame.SetActive(false);
@@ -117,11 +115,10 @@ public class EndGame : MonoBehaviour
     {
         this.enabled =true;
         endgame.SetActive(true);
-        int mode = Utils.GAME_MODEL;
         failed = endgame.transform.FindChild("Failed");
         new_record = endgame.transform.FindChild("NewRecord");
         new_record.gameObject.SetActive(false);
-        bg_sprite.SetSprite(mode);
+        bg_sprite.SetSprite(Utils.GAME_MODEL);
         if (Utils.IS_WIN)
         {
 
