@@ -7,16 +7,16 @@ public class Guide : MonoBehaviour {
     public tk2dSprite guideText;
 
     private int times = 4;
-    private Transform fingure;
+    private Transform finger;
     private Transform right_text_black;
     private Transform right_text_red;
     private Transform error_text_black;
     private Transform error_text_red;
     private Transform start_text;
-    private Vector3 fingure_start_right;
-    private Vector3 fingure_end_right;
-    private Vector3 fingure_end_error;
-    private Vector3 fingure_start_error;
+    private Vector3 finger_start_right;
+    private Vector3 finger_end_right;
+    private Vector3 finger_end_error;
+    private Vector3 finger_start_error;
     private Vector3[] right_path;
     private Vector3[] error_path;
     private Hashtable right_args;
@@ -40,8 +40,8 @@ public class Guide : MonoBehaviour {
                 error_text_black.gameObject.SetActive(true);
 	            right_text_red.gameObject.SetActive(true);
                 right_text_black.gameObject.SetActive(false);
-                fingure.position = fingure_start_right;
-                iTween.MoveTo(fingure.gameObject, right_args);
+                finger.position = finger_start_right;
+                iTween.MoveTo(finger.gameObject, right_args);
                 times--;
                 if (times==0)
                 {
@@ -55,8 +55,8 @@ public class Guide : MonoBehaviour {
 	            right_text_black.gameObject.SetActive(true);
 	            error_text_red.gameObject.SetActive(true);
 	            error_text_black.gameObject.SetActive(false);
-	            fingure.position = fingure_end_error;
-                iTween.MoveTo(fingure.gameObject, error_args);
+	            finger.position = finger_end_error;
+                iTween.MoveTo(finger.gameObject, error_args);
 	            times--;
 	            if (times == 0)
 	            {
@@ -89,25 +89,25 @@ public class Guide : MonoBehaviour {
     }
     void initItween()
     {
-        fingure = guide.transform.FindChild("Fingure");
+        finger = guide.transform.FindChild("Fingure");
         right_text_black = guide.transform.FindChild("RightTextBlack");
         right_text_red = guide.transform.FindChild("RightTextRed");
         error_text_black = guide.transform.FindChild("ErrorTextBlack");
         error_text_red = guide.transform.FindChild("ErrorTextRed");
         start_text = guide.transform.FindChild("Start");
-        fingure_start_right = new Vector3(-1.7f,2.2f,-1f);
-        fingure_end_right = new Vector3(0.8f, 2.2f, -1f);
+        finger_start_right = new Vector3(-1.7f,2.2f,-1f);
+        finger_end_right = new Vector3(0.8f, 2.2f, -1f);
         right_path =new Vector3[2];
-        right_path[0]=fingure_start_right;
-        right_path[1]=fingure_end_right;
+        right_path[0]=finger_start_right;
+        right_path[1]=finger_end_right;
         right_args = new Hashtable();
         right_args.Add("path", right_path);
         right_args.Add("time", 0.3f);
         error_path =new Vector3[2];
-        fingure_start_error = new Vector3(-1.7f, 0.1f, -1f);
-        fingure_end_error = new Vector3(0.8f, 0.1f, -1f);
-        error_path[0] = fingure_end_error;
-        error_path[1] = fingure_start_error;
+        finger_start_error = new Vector3(-1.7f, 0.1f, -1f);
+        finger_end_error = new Vector3(0.8f, 0.1f, -1f);
+        error_path[0] = finger_end_error;
+        error_path[1] = finger_start_error;
         error_args = new Hashtable();
         error_args.Add("path",error_path);
         error_args.Add("time", 0.3f);
