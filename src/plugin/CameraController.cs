@@ -6,7 +6,7 @@ public class CameraController : MonoBehaviour {
 	void Awake()
 	{
 		mainCamera = this.gameObject.GetComponent<tk2dCamera>();
-		if(((float)camera.pixelWidth/(float)camera.pixelHeight) >= ((float)2/(float)3))
+		if((float)camera.pixelWidth/camera.pixelHeight >= 2f/3)
 		{
 			mainCamera.resolutionOverride[0].autoScaleMode = tk2dCameraResolutionOverride.AutoScaleMode.FitHeight;
 		}else{
