@@ -5,11 +5,11 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, numbered as there, then the rules they rest on.
+// One test a job of the game, then the rules they rest on.
 public class JobTests
 {
 	[Fact]
-	public void J01_StartUpTurnsVoiceOnAndHidesTheTag()
+	public void StartUpTurnsVoiceOnAndHidesTheTag()
 	{
 		string screen = Game.New();
 		Assert.Contains("button NoVoiceButton", screen);
@@ -21,7 +21,7 @@ public class JobTests
 	[InlineData("ClassicButton", "classic", "ClassicText")]
 	[InlineData("LimitButton", "limit", "LimitText")]
 	[InlineData("StreetButton", "street", "StreetText")]
-	public void J02_ModeButtonPlaysItsSoundAndOpensTheGuide(string button, string sound, string text)
+	public void ModeButtonPlaysItsSoundAndOpensTheGuide(string button, string sound, string text)
 	{
 		Game.New();
 		string screen = Game.Do("click " + button);
@@ -35,14 +35,14 @@ public class JobTests
 	[InlineData("down", "sprite GuideText LimitText")]
 	[InlineData("left", "sprite GuideText StreetText")]
 	[InlineData("up", "sprite Tag")]
-	public void J03_SwipeOnTheTitle(string way, string shown)
+	public void SwipeOnTheTitle(string way, string shown)
 	{
 		Game.New();
 		Assert.Contains(shown, Game.Do("swipe " + way));
 	}
 
 	[Fact]
-	public void J04_DoubleButtonFlashesTheTagThatFadesInTenthsOfASecond()
+	public void DoubleButtonFlashesTheTagThatFadesInTenthsOfASecond()
 	{
 		Game.New();
 		Assert.Contains("sprite Tag", Game.Do("click DoubleButton"));
@@ -51,7 +51,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J05_VoiceIsKeptAcrossRestartsAndSilencesTheGame()
+	public void VoiceIsKeptAcrossRestartsAndSilencesTheGame()
 	{
 		Game.New();
 		string prefs = PlayerPrefs.path;
@@ -66,7 +66,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J06_ShareButtonSharesAndTopButtonOnlySounds()
+	public void ShareButtonSharesAndTopButtonOnlySounds()
 	{
 		Game.New();
 		Game.Do("click ShareButton");
@@ -78,7 +78,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J07_EscapeOnTheTitleQuits()
+	public void EscapeOnTheTitleQuits()
 	{
 		Game.New();
 		Game.Do("key escape");
@@ -86,7 +86,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J08_GuideShowsFourRightSwipesThenWrongOnes()
+	public void GuideShowsFourRightSwipesThenWrongOnes()
 	{
 		Game.New();
 		Game.Do("click ClassicButton");
@@ -101,7 +101,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J09_TapStartsTheGame()
+	public void TapStartsTheGame()
 	{
 		Game.New();
 		Game.Do("click ClassicButton");
@@ -112,7 +112,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_EachKindAndTurnIsSwipedItsOwnWay()
+	public void EachKindAndTurnIsSwipedItsOwnWay()
 	{
 		Game.New();
 		Game.Do("click StreetButton", "tap");
@@ -126,7 +126,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_ClassicCountsDownAndTimesTheRun()
+	public void ClassicCountsDownAndTimesTheRun()
 	{
 		Game.New();
 		string screen = Game.Play("ClassicButton", 1);
@@ -136,7 +136,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J12_LimitCountsRightSwipesUntilTimeRunsOut()
+	public void LimitCountsRightSwipesUntilTimeRunsOut()
 	{
 		Game.New();
 		Assert.Matches("text Counter 29'9\\d''", Game.Play("LimitButton", 2));
@@ -145,7 +145,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J13_StreetEndsASecondAfterTheLastSwipe()
+	public void StreetEndsASecondAfterTheLastSwipe()
 	{
 		Game.New();
 		Assert.Contains("text Counter 2", Game.Play("StreetButton", 2));
@@ -154,7 +154,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J14_AWrongSwipeEndsTheRun()
+	public void AWrongSwipeEndsTheRun()
 	{
 		Game.New();
 		Game.Play("ClassicButton", 0);
@@ -175,7 +175,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J15_RightSwipesPlayTheSongsNotesAndSlideTheArrows()
+	public void RightSwipesPlayTheSongsNotesAndSlideTheArrows()
 	{
 		Game.New();
 		Game.Do("click StreetButton", "tap");
@@ -206,7 +206,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J16_EscapeDuringPlayGoesBackToTheTitle()
+	public void EscapeDuringPlayGoesBackToTheTitle()
 	{
 		Game.New();
 		foreach (string mode in new[] { "StreetButton", "LimitButton" })
@@ -222,7 +222,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J17_EndScreenShowsTheResultAndTheKeptBest()
+	public void EndScreenShowsTheResultAndTheKeptBest()
 	{
 		Game.New();
 		string prefs = PlayerPrefs.path;
@@ -245,7 +245,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J18_EndScreenSharesPlaysAgainOrGoesHome()
+	public void EndScreenSharesPlaysAgainOrGoesHome()
 	{
 		Game.New();
 		Game.Play("StreetButton", 2);
@@ -267,7 +267,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J19_BackgroundMusicLoopsOneClipAtTheCamera()
+	public void BackgroundMusicLoopsOneClipAtTheCamera()
 	{
 		Game.New();
 		AudioClip a = new AudioClip { name = "a" };
@@ -282,7 +282,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J20_EffectsPlayAtHalfVolumeAndStop()
+	public void EffectsPlayAtHalfVolumeAndStop()
 	{
 		Game.New();
 		EffectMusicController effects = EffectMusicController.Instance;
@@ -297,7 +297,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J21_AudioAndReviewStatesAreKeptAndSetTheVolumes()
+	public void AudioAndReviewStatesAreKeptAndSetTheVolumes()
 	{
 		Game.New();
 		string prefs = PlayerPrefs.path;
@@ -321,7 +321,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J22_CameraFitsHeightUpToTwoByThreeAndWidthWhenNarrower()
+	public void CameraFitsHeightUpToTwoByThreeAndWidthWhenNarrower()
 	{
 		Game.New();
 		Assert.Equal(tk2dCameraResolutionOverride.AutoScaleMode.FitHeight, GameObject.FindGameObjectWithTag("MainCamera").GetComponent<tk2dCamera>().resolutionOverride[0].autoScaleMode);
